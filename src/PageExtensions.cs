@@ -83,13 +83,13 @@ namespace DorveDor.Dnn.JQuery
 				throw new ArgumentNullException("uri");
 
 			// Get the added stylesheets list.
-			var addedStylesheetsDictionary = page.Items[AddedStylesheetsKey] as List<string>;
+			var addedStylesheets = page.Items[AddedStylesheetsKey] as List<string>;
 			// The list is created lazily once per page instance; page.Items lives only for the
 			// current request, so duplicates are suppressed per request, never across requests.
-			if (null == addedStylesheetsDictionary)
+			if (null == addedStylesheets)
 			{
-				addedStylesheetsDictionary = new List<string>();
-				page.Items[AddedStylesheetsKey] = addedStylesheetsDictionary;
+				addedStylesheets = new List<string>();
+				page.Items[AddedStylesheetsKey] = addedStylesheets;
 			}
 
 			// Paths are compared as exact strings, so "a.css" and "./a.css" or differing letter
@@ -97,9 +97,9 @@ namespace DorveDor.Dnn.JQuery
 			var path = uri.ToString();
 			// A second call with the same path does nothing, which keeps the first link's position
 			// in the header.
-			if (!addedStylesheetsDictionary.Contains(path))
+			if (!addedStylesheets.Contains(path))
 			{
-				addedStylesheetsDictionary.Add(path);
+				addedStylesheets.Add(path);
 
 				// Create the stylesheet link.
 				var stylesheetLink = new HtmlLink { Href = path };
